@@ -332,9 +332,10 @@ public class Launcher : MonoBehaviour
             {
                 if (!hand.collidingWithWall || !hand1.collidingWithWall)
                 {
-                    // Unlike the positive direction, this branch applies torque with no angular
-                    // velocity cap.
-                    rb.AddTorque(torqueMultipler * Time.deltaTime);
+                    if (rb.angularVelocity < 360f)
+                    {
+                        rb.AddTorque(torqueMultipler * Time.deltaTime);
+                    }
                 }
             }
             if (grabbing && !latching)
@@ -602,10 +603,9 @@ public class Launcher : MonoBehaviour
         tryingGrab = false;
         yield return new WaitForSeconds(0.5f);
         tryingLatch = false;
-        // latching becomes true even if a hand let go during the wait.
-        latching = true;
         if (hand.grabbing && hand1.grabbing)
         {
+            latching = true;
             hand.grabRadius = latchedGrabRadius;
             Rigidbody2D wall= hand.collidingWall;
             hand.grabFixedJoint.connectedBody = wall;

@@ -11,12 +11,12 @@ public class LockedDoorKey : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
+        // A relock pending from an earlier exit is cancelled while the trigger is occupied again.
+        StopAllCoroutines();
         door.setLock(false);
     }
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Each exit starts its own relock; one started earlier can relock the door while the
-        // trigger is occupied again.
         StartCoroutine(Lock());
     }
 

@@ -139,8 +139,6 @@ public class ProceduralWalker : MonoBehaviour
     RaycastHit2D CheckRaycast(int arm, GameObject ArmLooker)
     {
         Debug.DrawRay(ArmLooker.transform.position, castDistance * Vector2.down, Color.cyan, Time.deltaTime);
-        // The ray is drawn from the looker but cast from the body's own position, so both feet
-        // query the same ground below the body.
-        return Physics2D.Raycast(transform.position, Vector2.down, castDistance);
+        return Physics2D.Raycast(ArmLooker.transform.position, Vector2.down, castDistance);
     }
 }

@@ -41,8 +41,7 @@ public class ScalePulser : MonoBehaviour
 
         while (pulserTransform.localScale.x > minScale)
         {
-            // Shrinking also uses pulseOutSpeed, so pulseBackSpeed has no effect on the rate.
-            pulserTransform.localScale -= new Vector3(pulseOutSpeed, pulseOutSpeed, pulseOutSpeed) * Time.deltaTime;
+            pulserTransform.localScale -= new Vector3(pulseBackSpeed, pulseBackSpeed, pulseBackSpeed) * Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
 

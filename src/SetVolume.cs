@@ -20,7 +20,7 @@ public class SetVolume : MonoBehaviour
     private void Start()
     {
         volumeSlider = GetComponent<Slider>();
-        // Defaults to 0 when no volume is stored, which makes the slider start silent.
-        volumeSlider.value = PlayerPrefs.GetFloat("volume");
+        // Full volume when none is stored yet.
+        volumeSlider.value = PlayerPrefs.GetFloat("volume", 1f);
     }
 }

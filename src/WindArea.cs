@@ -14,7 +14,7 @@ public class WindArea : MonoBehaviour
     private float maxWindForce = 5f;
 
     [SerializeField]
-    private float minWindForce = 5f;
+    private float minWindForce = -5f;
 
     [SerializeField]
     private float windChangeSpeed = 10f;
@@ -53,8 +53,8 @@ public class WindArea : MonoBehaviour
 
             transform.eulerAngles = new Vector3(0, 0, 0);
 
-            // Decreases until windForce falls to minWindForce; with equal defaults of 5 this loop
-            // ends as soon as it starts.
+            // Decreases until windForce falls to minWindForce; Y rotation runs -90..0 as windForce
+            // goes 0..minWindForce.
             while (windForce > minWindForce)
             {
                 windForce -= windChangeSpeed * Time.deltaTime;

@@ -133,6 +133,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
+
+        public void StopAllCoroutines() => Engine.StopCoroutine(this, null);
     }
 
     public sealed class Coroutine
