@@ -1,5 +1,6 @@
-// A plain stand-in for the Unity engine's 2D physics: bodies that move by their velocity, fall and
-// stop at the faces of solid boxes, contact messages, ray and circle queries. No joint is simulated.
+// A plain stand-in for the Unity engine's 2D physics: bodies that move by their velocity, fall, stop
+// at the faces of solid boxes and slow by friction on them; contact messages; ray and circle queries.
+// No joint is simulated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -97,7 +98,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        const float touch = 1e-3f, inside = 1e-4f;
+        const float touch = 1e-3f, inside = 1e-4f, friction = 4f;
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -198,7 +199,9 @@ namespace UnityEngine
                         ? (v > 0 ? cb.min.x - ob.max.x : cb.max.x - ob.min.x)
                         : (v > 0 ? cb.min.y - ob.max.y : cb.max.y - ob.min.y);
                     body.transform.position += axis == 0 ? new Vector3(back, 0, 0) : new Vector3(0, back, 0);
-                    body.velocity = axis == 0 ? new Vector2(0, body.velocity.y) : new Vector2(body.velocity.x, 0);
+                    // A body resting on a surface slows along it by friction.
+                    float along = v < 0 ? Math.Sign(body.velocity.x) * Math.Max(0, Math.Abs(body.velocity.x) - friction * dt) : body.velocity.x;
+                    body.velocity = axis == 0 ? new Vector2(0, body.velocity.y) : new Vector2(along, 0);
                 }
         }
 
