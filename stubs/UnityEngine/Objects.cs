@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         /// <summary>The active objects of the loaded scene, or their components of type T.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
