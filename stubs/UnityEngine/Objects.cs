@@ -28,10 +28,9 @@ namespace UnityEngine
         /// <summary>The active objects of the loaded scene, or their components of type T.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            IEnumerable<GameObject> active = Engine.objects.Where(o => o.activeInHierarchy);
             if (typeof(T) == typeof(GameObject))
-                return active.Cast<T>().ToArray();
-            return active.SelectMany(o => o.components).OfType<T>().Where(c => c).ToArray();
+                return Engine.objects.Where(o => o.activeInHierarchy).Cast<T>().ToArray();
+            return Engine.Active<T>().Where(c => c).ToArray();
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();

@@ -102,8 +102,7 @@ namespace UnityEngine
         static readonly Vector2 gravity = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-        static IEnumerable<Collider2D> Colliders() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled);
+        static IEnumerable<Collider2D> Colliders() => Engine.Active<Collider2D>().Where(c => c.enabled);
 
         static bool InMask(Collider2D c, int layerMask) => (layerMask & (1 << c.gameObject.layer)) != 0;
 
@@ -158,7 +157,7 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Engine.Active<Rigidbody2D>().ToList())
             {
                 if (body.bodyType == RigidbodyType2D.Static)
                     continue;
