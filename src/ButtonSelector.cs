@@ -59,12 +59,12 @@ public class ButtonSelector : MonoBehaviour
     {
         ActivateButton();
 
-        // Skips a non-interactable button by moving up one; if the last button is disabled, the
-        // index runs past the array.
+        // Skips a non-interactable button by moving up one; past the last button it goes back to
+        // the first.
         if (!buttons[selectedButton].interactable) 
         {
             Debug.Log("Selected button not interatable");
-            selectedButton++;
+            selectedButton = (selectedButton + 1) % numOfButtons;
         }
     }
 

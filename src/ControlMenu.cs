@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pauses the game while this component is enabled.
+/// Pauses the game while this component is enabled and resumes it when disabled.
 /// </summary>
 public class ControlMenu : MonoBehaviour
 {
@@ -14,8 +14,8 @@ public class ControlMenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Update only runs while enabled, so this branch always pauses; timeScale is never
-        // restored here.
+        // Update only runs while enabled, so this branch always pauses; OnDisable restores
+        // timeScale.
         if (enabled)
         {
             Time.timeScale = 0f;
@@ -24,5 +24,10 @@ public class ControlMenu : MonoBehaviour
         {
             Time.timeScale = 1f;
         }
+    }
+
+    void OnDisable()
+    {
+        Time.timeScale = 1f;
     }
 }

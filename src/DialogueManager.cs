@@ -75,7 +75,8 @@ public class DialogueManager : MonoBehaviour
 
     public void NextSentence()
     {
-        // On the last sentence the canvas hides and Post runs instead of advancing.
+        // On the last sentence the text clears, the canvas hides and Post runs once instead of
+        // advancing.
         if (index < sentences.Length - 1)
         {
             index++;
@@ -85,6 +86,7 @@ public class DialogueManager : MonoBehaviour
         else
         {
             float thingy = transform.position.y;
+            DisplayText.text = "";
             TextCanvas.SetActive(false);
 
             Post();

@@ -427,9 +427,9 @@ public class Launcher : MonoBehaviour
             // as a visual preview; the extra -180 degrees turns the aim direction around.
             p = total / totalTime / 5f;
             // Example: 0.5 s neutral and 0.5 s right gives (1, 1) after dividing by total, so an
-            // angle of 45 degrees. total is above 0 here because at least one bucket was increased
-            // this frame.
-            Vector2 dirVect = new Vector2((-1f * dirTime[1] + dirTime[2]) / total, (dirTime[0]) / total);
+            // angle of 45 degrees. total stays 0 while paused, as no time passes; that counts as
+            // straight up.
+            Vector2 dirVect = total > 0f ? new Vector2((-1f * dirTime[1] + dirTime[2]) / total, (dirTime[0]) / total) : Vector2.up;
             dir = Mathf.Atan2(dirVect.y, dirVect.x) * Mathf.Rad2Deg - 180f;
             head.transform.position = new Vector2(transform.position.x, transform.position.y) + p * new Vector2(Mathf.Cos(dir * Mathf.Deg2Rad), Mathf.Sin(dir * Mathf.Deg2Rad));
             yield return new WaitForEndOfFrame();
@@ -440,9 +440,8 @@ public class Launcher : MonoBehaviour
         {
             p = 1f;
         }
-        // If the button is released before the first frame of the loop, total is 0 and this
-        // division yields NaN components.
-        Vector2 d = new Vector2((-1f * dirTime[1] + dirTime[2]) / total, (dirTime[0]) / total);
+        // A charge held only while paused has total 0: no power, straight up.
+        Vector2 d = total > 0f ? new Vector2((-1f * dirTime[1] + dirTime[2]) / total, (dirTime[0]) / total) : Vector2.up;
         dir = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
         hand.Jump();
         hand1.Jump();

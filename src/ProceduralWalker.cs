@@ -112,9 +112,12 @@ public class ProceduralWalker : MonoBehaviour
             if (armDistance[i] > breakDistance && !movingArm)
             {
                 Debug.Log("Arm " + i + " is too far with a distance of " + armDistance[i]);
-                // Parenting to the hit collider lets the foot ride a moving platform. A missed
-                // raycast leaves hit.collider null here.
-                SolverTarget[i].transform.parent = hit.collider.transform;
+                // Parenting to the hit collider lets the foot ride a moving platform; after a missed
+                // raycast the foot keeps its parent.
+                if (hit)
+                {
+                    SolverTarget[i].transform.parent = hit.collider.transform;
+                }
                 StartCoroutine(MoveArm(i));
             }
 

@@ -30,6 +30,8 @@ public class Rotator : MonoBehaviour
 
     void Start()
     {
+        // The first step starts from the angle the object was placed at.
+        lastStart = transform.eulerAngles.z;
         if (rotateDegrees == 0)
             StartCoroutine(RotateZero());
         else
@@ -102,6 +104,8 @@ public class Rotator : MonoBehaviour
             rotationTarget = new Vector3(0f, 0f, transform.eulerAngles.z + rotateDegrees);
             if (rotationTarget.z == 360)
                 rotationTarget = Vector3.zero;
+            if (rotationTarget.z > 360f)
+                rotationTarget = new Vector3(0f, 0f, rotationTarget.z - 360);
 
             
 

@@ -46,10 +46,11 @@ public class StoryDialogueManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Skip and OnSkip can start EndStoryDialogue while the typing coroutine keeps running.
+    /// Skip and OnSkip stop the typing, and an ending already under way, before the ending starts.
     /// </summary>
     public void Skip()
     {
+        StopAllCoroutines();
         StartCoroutine(EndStoryDialogue());
     }
 
@@ -58,7 +59,10 @@ public class StoryDialogueManager : MonoBehaviour
         // Only the started phase acts, so one press does not trigger twice on performed and
         // canceled.
         if(value.started)
+        {
+            StopAllCoroutines();
             StartCoroutine(EndStoryDialogue());
+        }
     }
 
     private IEnumerator StartNextScentence()

@@ -53,9 +53,13 @@ public class GameTests : Play
         Assert.Equal(0.75f, Named("z").GetComponent<Image>().color.a);
         Assert.Equal(0.75f, Named("left").GetComponent<Image>().color.a);
         Assert.Equal(0.25f, Named("right").GetComponent<Image>().color.a);
-        Scenes.Make("Controls Menu").AddComponent<ControlMenu>();
+        GameObject controls = Scenes.Make("Controls Menu");
+        controls.AddComponent<ControlMenu>();
         Engine.Frame();
         Assert.Equal(0f, Time.timeScale);
+        controls.SetActive(false);
+        Engine.Frame();
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -109,6 +113,9 @@ public class GameTests : Play
         Transform door = Named("Door").transform;
         Run(1.1f);
         Assert.Equal(90f, door.eulerAngles.z);
+        door.GetComponent<SwingingDoor>().CloseDoor();
+        Run(2.1f);
+        Assert.False(door.GetComponent<SwingingDoor>().open);
     }
 
     [Fact]

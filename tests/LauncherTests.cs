@@ -38,10 +38,14 @@ public class LauncherTests : Play
     public void TheTimeHeldSetsThePower()
     {
         Load("Game");
-        Do("ungrab", "jump");
+        Do("ungrab", "pause", "jump", "release", "pause");
+        RunUntil(() => Status.jumps == 1, 0.5f);
+        Assert.Equal(0f, Body.velocity.magnitude);
+        Run(0.5f);
+        Do("jump");
         Run(0.28f);
         Do("release");
-        RunUntil(() => Status.jumps == 1, 0.5f);
+        RunUntil(() => Status.jumps == 2, 0.5f);
         Assert.Equal(3f, Body.velocity.magnitude, 0);
         Assert.True(Body.velocity.y > 0 && System.Math.Abs(Body.velocity.x) < 0.01f);
     }

@@ -56,6 +56,20 @@ public class LevelTests : Play
     }
 
     [Fact]
+    public void RotatorStepsPast360FromAnyAngleWithAnyStep()
+    {
+        GameObject wheel = Scenes.Make("Wheel");
+        wheel.transform.eulerAngles = new Vector3(0, 0, 260);
+        wheel.AddComponent<Rotator>().Set("rotateDegrees", 100f).Set("waitTime", 0.5f).Set("rotateSpeed", 200f);
+        Run(1.2f);
+        Assert.Equal(0f, wheel.transform.eulerAngles.z);
+        Run(3.5f);
+        Assert.Equal(40f, wheel.transform.eulerAngles.z);
+        Run(1f);
+        Assert.Equal(140f, wheel.transform.eulerAngles.z);
+    }
+
+    [Fact]
     public void ScalePulserGrowsThenShrinksAtItsBackSpeed()
     {
         GameObject pulser = Scenes.Make("Pulser");
@@ -234,7 +248,7 @@ public class LevelTests : Play
     [Fact]
     public void ProceduralWalkerStepsItsFeetOntoTheGroundBelowItsLookers()
     {
-        Scenes.Block("Ground", 0, -0.5f, 40, 1);
+        GameObject ground = Scenes.Block("Ground", 0, -0.5f, 40, 1);
         GameObject walker = Scenes.Make("Walker", 0, 1.5f);
         Scenes.Box(walker, 1, 1, body: RigidbodyType2D.Kinematic);
         GameObject[] feet = { Scenes.Make("Foot 0", 0, 0, walker), Scenes.Make("Foot 1", 0.5f, 0, walker) };
@@ -247,6 +261,11 @@ public class LevelTests : Play
         foreach (GameObject foot in feet)
             Assert.Equal(0f, foot.transform.position.y, 1);
         Assert.True(feet[0].transform.position.x > walker.transform.position.x);
+        // The ground drops out of reach with the feet on it: they step back to the last ground point.
+        ground.transform.position += new Vector3(0, -10, 0);
+        Run(2.5f);
+        foreach (GameObject foot in feet)
+            Assert.Equal(0f, foot.transform.position.y, 1);
     }
 
     [Fact]

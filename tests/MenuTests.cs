@@ -87,7 +87,11 @@ public class MenuTests : Play
     {
         Load("Game Select");
         Assert.Equal(2, Find<ButtonSelector>().selectedButton);
-        Do("select");
+        Button("New Game").interactable = false;
+        Engine.Frame();
+        Assert.Equal(0, Find<ButtonSelector>().selectedButton);
+        Button("New Game").interactable = true;
+        Do("up", "up", "select");
         Assert.Equal("Game", SceneManager.loadedScene);
     }
 

@@ -69,6 +69,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            if (!value && activeInHierarchy)
+                Engine.Disable(this);
             active = value;
             if (value)
                 Engine.Awaken(this);
@@ -88,12 +90,15 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>()
+        /// <summary>The first T on this object or below it; objects not active are skipped unless includeInactive.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !activeInHierarchy)
+                return default;
             T found = GetComponent<T>();
             foreach (Transform child in transform.children)
                 if (found == null)
-                    found = child.gameObject.GetComponentInChildren<T>();
+                    found = child.gameObject.GetComponentInChildren<T>(includeInactive);
             return found;
         }
 
@@ -113,13 +118,25 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
     {
-        public bool enabled { get; set; } = true;
+        bool isEnabled = true;
+
+        /// <summary>Disabling an awoken behaviour of an active object sends it OnDisable.</summary>
+        public bool enabled
+        {
+            get => isEnabled;
+            set
+            {
+                if (isEnabled && !value && this is MonoBehaviour b && gameObject.activeInHierarchy)
+                    Engine.Disable(b);
+                isEnabled = value;
+            }
+        }
     }
 
     public class MonoBehaviour : Behaviour
