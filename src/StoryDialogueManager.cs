@@ -59,10 +59,7 @@ public class StoryDialogueManager : MonoBehaviour
         // Only the started phase acts, so one press does not trigger twice on performed and
         // canceled.
         if(value.started)
-        {
-            StopAllCoroutines();
-            StartCoroutine(EndStoryDialogue());
-        }
+            Skip();
     }
 
     private IEnumerator StartNextScentence()
