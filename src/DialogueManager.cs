@@ -85,7 +85,6 @@ public class DialogueManager : MonoBehaviour
         }
         else
         {
-            float thingy = transform.position.y;
             DisplayText.text = "";
             TextCanvas.SetActive(false);
 
