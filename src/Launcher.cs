@@ -172,8 +172,7 @@ public class Launcher : MonoBehaviour
 
     public void OnMovement(InputAction.CallbackContext value)
     {
-        Vector2 temp = value.ReadValue<Vector2>();
-        rawInputMovement = temp.x;
+        rawInputMovement = value.ReadValue<Vector2>().x;
     }
     #endregion
 
