@@ -49,9 +49,9 @@ public class UIManager : MonoBehaviour
     /// </summary>
     private void ToggleUI(GameObject ui)
     {
-        if (ui.gameObject.activeSelf)
+        if (ui.activeSelf)
         {
-            ui.gameObject.SetActive(false);
+            ui.SetActive(false);
             
 
             if (ui == menu)
@@ -62,7 +62,7 @@ public class UIManager : MonoBehaviour
             
             // Stats are refreshed only when a panel opens, so they stay fixed while it is visible.
             UpdateStatsText();
-            ui.gameObject.SetActive(true);
+            ui.SetActive(true);
             
 
             if (ui == menu)
